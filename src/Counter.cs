@@ -64,7 +64,7 @@ namespace PageCounterCS
 			{
 				//find where we stored the digits
 				string fileName = System.IO.Path.Combine(
-					Server.MapPath(null), String.Format(@"images\{0}.gif", strImage[i])	);
+					Server.MapPath(null), String.Format(@"images/{0}.gif", strImage[i])	);
 
 				//create an image from the file
 				Bitmap bmpDigitImage = new Bitmap(fileName);
@@ -77,7 +77,7 @@ namespace PageCounterCS
 			}
 
 			// Each character fills a 16x18 cell at x = 16 * i and is read from
-			// images\<character>.gif, so a negative count also needs an image for '-'.
+			// images/<character>.gif, so a negative count also needs an image for '-'.
 			return bmpImage;
 		}
 

@@ -1,0 +1,1 @@
+<%@ Page Inherits="PageCounterCS.Counter" ContentType="image/gif" %>
