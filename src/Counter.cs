@@ -45,6 +45,7 @@ namespace PageCounterCS
 
 			//and output it in a format the browsers will undertsand
 			bmpImage.Save(Response.OutputStream, System.Drawing.Imaging.ImageFormat.Gif);
+			bmpImage.Dispose();
 		}
 
 		/// <summary>Creates the image displaing hit counter</summary>
@@ -74,6 +75,10 @@ namespace PageCounterCS
 
 				//finally draw a digit at the appropriate location
 				grImage.DrawImage(bmpDigitImage, 16 * i, 0);
+
+				//release both, or each request leaks native handles
+				grImage.Dispose();
+				bmpDigitImage.Dispose();
 			}
 
 			// Each character fills a 16x18 cell at x = 16 * i and is read from
